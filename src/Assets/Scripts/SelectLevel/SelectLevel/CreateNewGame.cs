@@ -61,17 +61,17 @@ public class CreateNewGame : MonoBehaviour {
 
 		if(GameSceneSwitcherPosition == GameSceneSwitcherPositions.Scene2){
 			GameSceneSwitcher.GetComponent<RectTransform>().localPosition = new Vector3 (2, 1, 0);
-			GameSceneName.GetComponent<UnityEngine.UI.Text>().text = "Scene2Name";
+			GameSceneName.GetComponent<UnityEngine.UI.Text>().text = Localisation.GetString ("Scene2Name");
 		}
 		if(GameSceneSwitcherPosition == GameSceneSwitcherPositions.Scene3){
 			GameSceneSwitcher.GetComponent<RectTransform>().localPosition = new Vector3 (39.9f, 0.7f, 0);
-			GameSceneName.GetComponent<UnityEngine.UI.Text>().text = "Scene3Name";
+			GameSceneName.GetComponent<UnityEngine.UI.Text>().text = Localisation.GetString ("Scene3Name");
 		}
 
 			
 		if(GameTypeSwitcherPosition == GameTypeSwitcherPositions.SingleSide){
 			GameTypeSwitcher.GetComponent<RectTransform>().localPosition = new Vector3 (39.9f, 0.7f, 0);
-			GameTypeName.GetComponent<UnityEngine.UI.Text>().text = "singleSide";
+			GameTypeName.GetComponent<UnityEngine.UI.Text>().text = Localisation.GetString ("singleSide");
 		}
 
 
