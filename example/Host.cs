@@ -22,8 +22,10 @@ namespace MahjongHost {
 			Scenes.Register();
 		}
 
+		// Loads the scene and runs its first frame.
 		public void Start(string scene) {
 			Engine.LoadScene(scene);
+			Engine.Frame();
 		}
 
 		/// <summary>Plays one command; false once the game or the player quits.</summary>
@@ -87,8 +89,17 @@ namespace MahjongHost {
 			return target;
 		}
 
+		// A shown message's TransparentLock covers the screen: only the message takes presses and taps.
+		bool Locked(GameObject target) {
+			if (GameObject.Find("TransparentLock") == null) return false;
+			for (Transform t = target.transform; t != null; t = t.parent)
+				if (t.gameObject.name.EndsWith("Message")) return false;
+			output("a message covers " + target.name);
+			return true;
+		}
+
 		void Touch(string name, Vector2 endedAt) {
-			if (Target(name) == null) return;
+			if (Target(name) == null || Locked(Physics.UnderFinger)) return;
 			Input.SetTouch(TouchPhase.Began, FingerAt);
 			Engine.Frame();
 			Input.SetTouch(TouchPhase.Ended, endedAt);
@@ -112,7 +123,7 @@ namespace MahjongHost {
 					foreach (Component script in go.GetComponents(typeof(MonoBehaviour))) {
 						MethodInfo action = script.GetType().GetMethod(method, BindingFlags.Public | BindingFlags.Instance, null, Type.EmptyTypes, null);
 						if (action != null && (go.name == holder || script.GetType().Name == holder)) {
-							action.Invoke(script, null);
+							if (!Locked(go)) action.Invoke(script, null);
 							return;
 						}
 					}

@@ -80,9 +80,9 @@ namespace MahjongHost {
 			// Level file number, kind and skin of each map level.
 			object[][] levels = {
 				new object[] { 1, LevelTypes.Dualside, MapSkins.Scene1 },
-				new object[] { 1, LevelTypes.Singleside, MapSkins.Scene2 },
+				new object[] { 2, LevelTypes.Singleside, MapSkins.Scene2 },
 				new object[] { 2, LevelTypes.Dualside, MapSkins.Scene3 },
-				new object[] { 2, LevelTypes.Singleside, MapSkins.Scene1 },
+				new object[] { 1, LevelTypes.Singleside, MapSkins.Scene1 },
 			};
 			GameObject[] mapLevels = new GameObject[levels.Length];
 			for (int i = 0; i < levels.Length; i++) {
