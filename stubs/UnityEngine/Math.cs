@@ -69,6 +69,6 @@ namespace UnityEngine {
 		static System.Random generator = new System.Random();
 		public static int seed { set { generator = new System.Random(value); } }
 		// The maximum is excluded.
-		public static int Range(int min, int max) { return max <= min ? min : generator.Next(min, max); }
+		public static int Range(int min, int max) { return generator.Next(min, max); }
 	}
 }

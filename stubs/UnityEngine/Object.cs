@@ -123,12 +123,12 @@ namespace UnityEngine {
 			GameObject copy = new GameObject(parent == null ? name + "(Clone)" : name);
 			copy.tag = tag;
 			copy.activeSelf = activeSelf;
-			Transform.CopyFields(_transform, copy._transform, typeof(Component));
+			CopyFields(_transform, copy._transform, typeof(Component));
 			copy._transform.children.Clear();
 			copy._transform.parent = parent;
 			foreach (Component c in components) {
 				Component clone = (Component)Activator.CreateInstance(c.GetType());
-				Transform.CopyFields(c, clone, c is MonoBehaviour ? typeof(MonoBehaviour) : typeof(Component));
+				CopyFields(c, clone, c is MonoBehaviour ? typeof(MonoBehaviour) : typeof(Component));
 				clone.gameObject = copy;
 				if (c is Behaviour) ((Behaviour)clone).enabled = ((Behaviour)c).enabled;
 				copy.components.Add(clone);
@@ -137,6 +137,12 @@ namespace UnityEngine {
 				child.gameObject.Clone(copy._transform);
 			if (parent == null && Engine.Live && copy.activeInHierarchy) Engine.ActiveChanged(copy, true);
 			return copy;
+		}
+
+		static void CopyFields(object from, object to, Type stopAt) {
+			for (Type t = from.GetType(); t != stopAt && t != null; t = t.BaseType)
+				foreach (FieldInfo field in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					if (!field.IsInitOnly) field.SetValue(to, field.GetValue(from));
 		}
 	}
 
@@ -194,12 +200,6 @@ namespace UnityEngine {
 		}
 		public Transform FindChild(string name) {
 			return children.Find(child => child.gameObject.name == name);
-		}
-
-		internal static void CopyFields(object from, object to, Type stopAt) {
-			for (Type t = from.GetType(); t != stopAt && t != null; t = t.BaseType)
-				foreach (FieldInfo field in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					if (!field.IsInitOnly) field.SetValue(to, field.GetValue(from));
 		}
 	}
 
