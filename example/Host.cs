@@ -2,6 +2,7 @@
 using System;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Text;
 using UnityEngine;
@@ -80,6 +81,8 @@ namespace MahjongHost {
 		public void Wait(float seconds) {
 			for (int frames = (int)Math.Round(seconds / Engine.FrameTime); frames > 0 && !Engine.QuitRequested; frames--)
 				Engine.Frame();
+			// Unity draws a scene after its scripts' Start, in the frame after its load.
+			if (Engine.StartsPending && !Engine.QuitRequested) Engine.Frame();
 		}
 
 		GameObject Target(string name) {
@@ -123,6 +126,13 @@ namespace MahjongHost {
 					foreach (Component script in go.GetComponents(typeof(MonoBehaviour))) {
 						MethodInfo action = script.GetType().GetMethod(method, BindingFlags.Public | BindingFlags.Instance, null, Type.EmptyTypes, null);
 						if (action != null && (go.name == holder || script.GetType().Name == holder)) {
+							// The button is the script's field named after the method (PushNextButton: NextButton).
+							FieldInfo field = script.GetType().GetField(method.Replace("Push", ""));
+							GameObject button = field == null ? null : field.GetValue(script) as GameObject;
+							if (button != null && button.GetComponents(typeof(Button)).Any(b => !((Button)b).interactable)) {
+								output(button.name + " is disabled");
+								return;
+							}
 							if (!Locked(go)) action.Invoke(script, null);
 							return;
 						}

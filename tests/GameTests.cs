@@ -213,7 +213,10 @@ public class GameTests {
 			Assert.Equal("texture2", Player.Find("skyBox").renderer.material.GetTexture("_MainTex").name);
 			p.Start("Map");
 			p.Do("press Level4.StartLevel").Solve();
-			Assert.False(Player.Find("NextButton").GetComponent<Button>().interactable);
+			// The last level's Next is disabled and takes no press.
+			p.Do("press WinOnMapMessage.PushNextButton");
+			Assert.True(Player.Shown("YouWinOnMapMessage"));
+			Assert.DoesNotContain(Engine.Events, line => line.StartsWith("error"));
 			Assert.Equal(4, PlayerPrefs.GetInt("CompletedLevels"));
 		}
 	}

@@ -10,8 +10,11 @@ public class MenuTests {
 			Assert.False(Player.Shown("LogoRU"));
 			p.Do("wait 1.9");
 			Assert.Equal("Splash", Player.Scene);
-			p.Do("wait 0.2");
+			p.Do("wait 0.1");
 			Assert.Equal("MainMenu", Player.Scene);
+			// The menu as drawn: after its scripts' Start, one logo and one sound button.
+			Assert.False(Player.Shown("LogoRU"));
+			Assert.False(Player.Shown("SoundButtonDisabled"));
 			PlayerPrefs.SetString("TestLanguage", "Russian");
 			p.Start("Splash");
 			Assert.True(Player.Shown("LogoRU"));

@@ -26,6 +26,10 @@ namespace UnityEngine {
 		public static int FrameCount { get; private set; }
 		public static string LoadedLevel { get; private set; }
 		public static IList<GameObject> SceneObjects { get { return Objects.AsReadOnly(); } }
+		/// <summary>Whether live scripts wait for their Start (in a scene loaded at the end of the last frame).</summary>
+		public static bool StartsPending {
+			get { return Objects.Any(go => go.components.Any(c => c is MonoBehaviour && Alive((MonoBehaviour)c) && !((MonoBehaviour)c).started)); }
+		}
 
 		public static void Report(string line) {
 			Events.Add(line);
