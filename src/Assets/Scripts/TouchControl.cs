@@ -131,5 +131,9 @@ public class TouchControl : MonoBehaviour {
                 touchZoneName = string.Empty;
             }
         }
+        else
+        {
+            touchZoneName = string.Empty;
+        }
     }
 }

@@ -121,7 +121,7 @@ public class WinMessage : MonoBehaviour {
         yield return new WaitForSeconds(0.2f);
 
 
-        if (PlayerPrefs.GetInt("Sound") == 1)
+        if (PlayerPrefs.GetInt("Sound") == 1 && StarCount > 0)
         {
             Star1Sound.audio.Play();
         }
@@ -133,7 +133,7 @@ public class WinMessage : MonoBehaviour {
 
         yield return new WaitForSeconds(0.4f);
 
-        if (PlayerPrefs.GetInt("Sound") == 1)
+        if (PlayerPrefs.GetInt("Sound") == 1 && StarCount > 1)
         {
             Star2Sound.audio.Play();
         }
@@ -145,7 +145,7 @@ public class WinMessage : MonoBehaviour {
 
         yield return new WaitForSeconds(0.4f);
 
-        if (PlayerPrefs.GetInt("Sound") == 1)
+        if (PlayerPrefs.GetInt("Sound") == 1 && StarCount > 2)
         {
             Star3Sound.audio.Play();
         }

@@ -198,10 +198,10 @@ public class currentLevel
 			int id=15;
 			
 			if (GameSettings.CurrentState.GameTypeSwitcher==GameTypeSwitcherPositions.DualSide)
-			{id=UnityEngine.Random.Range(1,39);}
+			{id=UnityEngine.Random.Range(1,40);}
 			
 			if(GameSettings.CurrentState.GameTypeSwitcher==GameTypeSwitcherPositions.SingleSide)
-			{id=UnityEngine.Random.Range(1,20);}
+			{id=UnityEngine.Random.Range(1,21);}
 			
 			fixedBlockQuantityGlobalPlay[m]=id;
 			fixedBlockQuantityGlobalPlay[m+1]=id;
@@ -566,7 +566,7 @@ public class currentLevel
     {
         for (int i = arr.Length-1; i > 0; i--)
         {
-            int r = UnityEngine.Random.Range (0, i);
+            int r = UnityEngine.Random.Range (0, i + 1);
             int tmp = arr[i];
             arr[i] = arr[r];
             arr[r] = tmp;

@@ -17,9 +17,9 @@ public class killBlock : MonoBehaviour {
 	void Update () {
 	if(transform.localScale.x>=0.01f)
 	{
-	x=x-speed;
-	y=y-speed;
-	z=z-speed;
+	x=Mathf.Max(x-speed,0);
+	y=Mathf.Max(y-speed,0);
+	z=Mathf.Max(z-speed,0);
 	
 	transform.Rotate(0.5f, 0.5f, 0.5f);
 	transform.localScale= new Vector3(x,y,z);

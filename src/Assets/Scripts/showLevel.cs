@@ -117,7 +117,7 @@ public class showLevel {
 		int[] blocksPermutation=new int[blocksCount];
 		
 		for (int i = 0; i < blocksCount; i+=2){
-			int BlockNumber = UnityEngine.Random.Range(1, 39);
+			int BlockNumber = UnityEngine.Random.Range(1, 40);
 			blocksPermutation[i] = BlockNumber;
 			blocksPermutation[i+1] = BlockNumber;
 		}
@@ -235,8 +235,8 @@ public class showLevel {
 		for (int i = arr.Length - 1; i > 0; i--) 
 		{
 			// Для каждого элемента массива, начиная с последнего
-			// выбираем случайный индекс [0, i) ...
-			int r = UnityEngine.Random.Range(0, i);
+			// выбираем случайный индекс [0, i] ...
+			int r = UnityEngine.Random.Range(0, i + 1);
 			int tmp = arr[i];
 			// ... и меняем их местами
 			arr[i] = arr[r];
