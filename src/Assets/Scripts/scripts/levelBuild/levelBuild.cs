@@ -542,42 +542,42 @@ public static levelBuild Instance { get; private set; }
 	{
 		
 		string[] split_label = tapedBlock.name.Split("_"[0]);
-		int blockID = System.Int32.Parse(split_label[5]);
-		int coordX = System.Int32.Parse(split_label[1]);
-		int coordY = System.Int32.Parse(split_label[3]);
-		int coordZ = System.Int32.Parse(split_label[6]);
+		int coordX = System.Int32.Parse(split_label[5]);
+		int coordY = System.Int32.Parse(split_label[1]);
+		int coordZ = System.Int32.Parse(split_label[3]);
+		int blockID = System.Int32.Parse(split_label[6]);
 		int coordNum = System.Int32.Parse(split_label[7]);
 		
-		if (LoadedLevel.checkRemovePossibility(blockID, coordX, coordY)) {
+		if (LoadedLevel.checkRemovePossibility(coordX, coordY, coordZ)) {
 				if(countOfSelection == 0){
                 if (PlayerPrefs.GetInt("Sound") == 1) {
                     BlockSelectSound.audio.Play();
                 }
 					selectedBlocksNumbers[0] = coordNum;
-					selectedBlocksIDs[0] = coordZ;
-					selectedBlocksCoords[0] = new int[]{blockID,coordX,coordY};
+					selectedBlocksIDs[0] = blockID;
+					selectedBlocksCoords[0] = new int[]{coordX,coordY,coordZ};
 					countOfSelection = 1;
 					drawSelection(coordNum);
 				}
 				else if (countOfSelection == 1){
-					if(coordZ != selectedBlocksIDs[0]){
+					if(blockID != selectedBlocksIDs[0]){
                         if (PlayerPrefs.GetInt("Sound") == 1) {
                             BlockSelectSound.audio.Play();
                         }
 						undrawSelection(selectedBlocksNumbers[0]);
 						selectedBlocksNumbers[0] = coordNum;
-						selectedBlocksIDs[0] = coordZ;
+						selectedBlocksIDs[0] = blockID;
 						drawSelection(coordNum);
-						selectedBlocksCoords[0] = new int[]{blockID,coordX,coordY};
+						selectedBlocksCoords[0] = new int[]{coordX,coordY,coordZ};
 					}
-					if (coordZ == selectedBlocksIDs[0] & coordNum != selectedBlocksNumbers[0]){
+					if (blockID == selectedBlocksIDs[0] & coordNum != selectedBlocksNumbers[0]){
                         if (PlayerPrefs.GetInt("Sound") == 1) {
                             BlockSelectSound.audio.Play();
                         }
 						countOfSelection = 2;
 						selectedBlocksNumbers[1] = coordNum;
-						selectedBlocksIDs[1] = coordZ;
-						selectedBlocksCoords[1] = new int[]{blockID,coordX,coordY};
+						selectedBlocksIDs[1] = blockID;
+						selectedBlocksCoords[1] = new int[]{coordX,coordY,coordZ};
 					}
 				}
 
