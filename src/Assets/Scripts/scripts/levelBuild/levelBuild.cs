@@ -116,7 +116,7 @@ public static levelBuild Instance { get; private set; }
 
 	void Start () {
 		StarsCount.BlocksInCurrentLevel = 0;
-		Screen.sleepTimeout = -1;
+		Screen.sleepTimeout = SleepTimeout.NeverSleep;
         CreateUndoPool();
         SetEnviromentAndTexture();
         InititateGameSettings();
@@ -233,17 +233,14 @@ public static levelBuild Instance { get; private set; }
 	}
 	
 	void CheckWinState () {
-		bool trueVal = true;
-		if (GameWin == trueVal & WinMessageShowed == false) {
+		if (GameWin & WinMessageShowed == false) {
 			showWinMessage();
 			WinMessageShowed = true;
 		}
 	}
 	
 	void CheckLooseState () {
-		bool trueVal = true;
-		
-		if (GameLoose == trueVal & LooseMessageShowed == false) {
+		if (GameLoose & LooseMessageShowed == false) {
             showLooseMessage();
 			LooseMessageShowed = true;
 		}
@@ -252,12 +249,12 @@ public static levelBuild Instance { get; private set; }
 	void RenewGameTime () {
 
 		if (gameIsOver == false) {
-			float hours, minutes, seldonds;
+			float hours, minutes, seconds;
 			hours = Mathf.Floor(Time.timeSinceLevelLoad / 3600);
 			minutes = Mathf.Floor(Time.timeSinceLevelLoad /  60) - (hours * 60);
-			seldonds = Mathf.Floor(Time.timeSinceLevelLoad) - (hours * 3600) - (minutes * 60);
+			seconds = Mathf.Floor(Time.timeSinceLevelLoad) - (hours * 3600) - (minutes * 60);
 			StarsCount.SecondPassed = (int)Mathf.Floor(Time.timeSinceLevelLoad);
-			TimeText.GetComponent<Text>().text = hours.ToString("00") + ":" + minutes.ToString("00") + ":" + seldonds.ToString("00");
+			TimeText.GetComponent<Text>().text = hours.ToString("00") + ":" + minutes.ToString("00") + ":" + seconds.ToString("00");
 		}
 	}
 
@@ -811,10 +808,10 @@ public static levelBuild Instance { get; private set; }
     void UndoDeletePair ()
     {
         UndoPair LastPair = UndoPool.Last();
-        GameObject WhoTookBlockID1 = Resources.Load<GameObject>("blocks/" + LastPair.Block1Id);
-        GameObject WhoTookBlockID2 = Resources.Load<GameObject>("blocks/" + LastPair.Block2Id);
-        GameObject addedBlock1 = Instantiate(WhoTookBlockID1) as GameObject; 
-        GameObject addedBlock2 = Instantiate(WhoTookBlockID1) as GameObject; 
+        GameObject blockPrefab1 = Resources.Load<GameObject>("blocks/" + LastPair.Block1Id);
+        GameObject blockPrefab2 = Resources.Load<GameObject>("blocks/" + LastPair.Block2Id);
+        GameObject addedBlock1 = Instantiate(blockPrefab1) as GameObject; 
+        GameObject addedBlock2 = Instantiate(blockPrefab2) as GameObject; 
         addedBlock1.transform.parent = Pyramid.transform;
         addedBlock2.transform.parent = Pyramid.transform;
         addedBlock1.name = LastPair.Block1Name;
