@@ -189,7 +189,7 @@ public class currentLevel
 		//создаем массив ссылок на типы блоков
 		GameObject[] blocksPrefabs = new GameObject[40]; 
 		
-		int[] fixedBlockQuantityGlobalPlay = new int[blocksCount];
+		int[] blocksPermutation = new int[blocksCount];
 		
 		//задаем пары блоков на основе случайно сгенерированных индексов 
 		for (int m=0; m<blocksCount; m++,m++)
@@ -203,8 +203,8 @@ public class currentLevel
 			if(GameSettings.CurrentState.GameTypeSwitcher==GameTypeSwitcherPositions.SingleSide)
 			{id=UnityEngine.Random.Range(1,21);}
 			
-			fixedBlockQuantityGlobalPlay[m]=id;
-			fixedBlockQuantityGlobalPlay[m+1]=id;
+			blocksPermutation[m]=id;
+			blocksPermutation[m+1]=id;
 
 		}
 		
@@ -212,7 +212,7 @@ public class currentLevel
 		{LevelContainer.transform.eulerAngles= new Vector3(0,0,0);	}
 
 		
-		RandomizeArray(fixedBlockQuantityGlobalPlay);
+		RandomizeArray(blocksPermutation);
 		
 
 		//добавляем ссылки на префабы
@@ -283,11 +283,11 @@ public class currentLevel
 					
 					{
 					
-					blocksOnLevel[BlockIndex] = GameObject.Instantiate(blocksPrefabs[fixedBlockQuantityGlobalPlay[BlockIndex]],new Vector3(PosXGlobal,CurrentY,CurrentZ),Quaternion.identity)as GameObject;
+					blocksOnLevel[BlockIndex] = GameObject.Instantiate(blocksPrefabs[blocksPermutation[BlockIndex]],new Vector3(PosXGlobal,CurrentY,CurrentZ),Quaternion.identity)as GameObject;
 					
 					blocksOnLevel[BlockIndex].transform.parent=LevelContainer.transform;
 					
-					blocksOnLevel[BlockIndex].name="y_"+i+"_z_"+j+"_x_"+r + "_" + fixedBlockQuantityGlobalPlay[BlockIndex] + "_" +BlockIndex;
+					blocksOnLevel[BlockIndex].name="y_"+i+"_z_"+j+"_x_"+r + "_" + blocksPermutation[BlockIndex] + "_" +BlockIndex;
 					
 					BlockIndex=BlockIndex+1;
 					}
@@ -374,83 +374,83 @@ public class currentLevel
 				if(LayerShift[(y+1)]==LayerShift[y])
 				{
 					//проверка вверх
-					if(blockExist(x,(y+1),z)){return true;}else{return false;}
+					if(blockAbsent(x,(y+1),z)){return true;}else{return false;}
 				}
 				if(LayerShift[(y+1)]==2 & LayerShift[y]==1)
 				{
-					if(blockExist(x,(y+1),z) & 
-					   blockExist((x+1),(y+1),z)){return true;}else{return false;}
+					if(blockAbsent(x,(y+1),z) & 
+					   blockAbsent((x+1),(y+1),z)){return true;}else{return false;}
 				}
 				if(LayerShift[(y+1)]==3 & LayerShift[y]==1)
 				{
-					if( blockExist(x,(y+1),z) & 
-					   blockExist(x,(y+1),z+1)){return true;}else{return false;}
+					if( blockAbsent(x,(y+1),z) & 
+					   blockAbsent(x,(y+1),z+1)){return true;}else{return false;}
 				}
 				if(LayerShift[(y+1)]==4 & LayerShift[y]==1)
 				{
-					if( blockExist(x,(y+1),z) &
-					   blockExist(x,(y+1),z+1) &
-					   blockExist((x+1),(y+1),z) & 
-					   blockExist((x+1),(y+1),z+1)){return true;}else{return false;}
+					if( blockAbsent(x,(y+1),z) &
+					   blockAbsent(x,(y+1),z+1) &
+					   blockAbsent((x+1),(y+1),z) & 
+					   blockAbsent((x+1),(y+1),z+1)){return true;}else{return false;}
 				}
 				
 				if(LayerShift[(y+1)]==1 & LayerShift[y]==2)
 				{
-					if( blockExist(x-1,(y+1),z) & 
-					   blockExist(x,(y+1),z)){return true;}else{return false;}
+					if( blockAbsent(x-1,(y+1),z) & 
+					   blockAbsent(x,(y+1),z)){return true;}else{return false;}
 				}
 				
 				
 				if(LayerShift[(y+1)]==3 & LayerShift[y]==2)
 				{
-					if(blockExist(x,(y+1),z) & 
-					   blockExist(x,(y+1),z+1) & 
-					   blockExist(x-1,(y+1),z)  & 
-					   blockExist(x-1,(y+1),z+1)){return true;}else{return false;}
+					if(blockAbsent(x,(y+1),z) & 
+					   blockAbsent(x,(y+1),z+1) & 
+					   blockAbsent(x-1,(y+1),z)  & 
+					   blockAbsent(x-1,(y+1),z+1)){return true;}else{return false;}
 				}
 				
 				if(LayerShift[(y+1)]==4 & LayerShift[y]==2)
 				{
-					if( blockExist(x,(y+1),z) &
-					   blockExist(x,(y+1),z+1)){return true;}else{return false;}
+					if( blockAbsent(x,(y+1),z) &
+					   blockAbsent(x,(y+1),z+1)){return true;}else{return false;}
 				}
 				
 				if(LayerShift[(y+1)]==1 & LayerShift[y]==3)
 				{
-					if(blockExist(x,(y+1),z)  & 
-					   blockExist(x,(y+1),z-1)){return true;}else{return false;}
+					if(blockAbsent(x,(y+1),z)  & 
+					   blockAbsent(x,(y+1),z-1)){return true;}else{return false;}
 				}
 				if(LayerShift[(y+1)]==2 & LayerShift[y]==3)
 				{
-					if( blockExist(x,(y+1),z) &
-					   blockExist((x+1),(y+1),z)  &
-					   blockExist(x,(y+1),z-1)  &
-					   blockExist((x+1),(y+1),z-1)){return true;}else{return false;}
+					if( blockAbsent(x,(y+1),z) &
+					   blockAbsent((x+1),(y+1),z)  &
+					   blockAbsent(x,(y+1),z-1)  &
+					   blockAbsent((x+1),(y+1),z-1)){return true;}else{return false;}
 				}
 				
 				if(LayerShift[(y+1)]==4 & LayerShift[y]==3)
 				{
-					if(blockExist(x,(y+1),z) & 
-					   blockExist((x+1),(y+1),z)){return true;}else{return false;}
+					if(blockAbsent(x,(y+1),z) & 
+					   blockAbsent((x+1),(y+1),z)){return true;}else{return false;}
 				}
 				
 				if(LayerShift[(y+1)]==1 & LayerShift[y]==4)
 				{
-					if(blockExist(x,(y+1),z)  &
-					   blockExist((x-1),(y+1),z)  & 
-					   blockExist(x,(y+1),z-1)  & 
-					   blockExist((x-1),(y+1),z-1)){return true;}else{return false;}
+					if(blockAbsent(x,(y+1),z)  &
+					   blockAbsent((x-1),(y+1),z)  & 
+					   blockAbsent(x,(y+1),z-1)  & 
+					   blockAbsent((x-1),(y+1),z-1)){return true;}else{return false;}
 				}
 				if(LayerShift[(y+1)]==2 & LayerShift[y]==4)
 				{
-					if(blockExist(x,(y+1),z)  & 
-					   blockExist(x,(y+1),z-1)){return true;}else{return false;}
+					if(blockAbsent(x,(y+1),z)  & 
+					   blockAbsent(x,(y+1),z-1)){return true;}else{return false;}
 				}
 				
 				if(LayerShift[(y+1)]==3 & LayerShift[y]==4)
 				{
-					if(blockExist(x,(y+1),z)  &
-					   blockExist(x-1,(y+1),z)){return true;}else{return false;}
+					if(blockAbsent(x,(y+1),z)  &
+					   blockAbsent(x-1,(y+1),z)){return true;}else{return false;}
 				}
 			}
 			//если блок заблокирован с обеих сторон
@@ -473,59 +473,59 @@ public class currentLevel
 				//проверка по смещению
 				if(LayerShift[y-1]==LayerShift[y])
 				{       //check under
-					if(blockExist(x,y-1,z)){return true;}else{return false;}
+					if(blockAbsent(x,y-1,z)){return true;}else{return false;}
 				}
 				if(LayerShift[y-1]==2 & LayerShift[y]==1)
 				{       //если под текущим блоком нет ни одного из двух блоков нижнего слоя - возвращаем true
-					if( blockExist(x,y-1,z) & blockExist(x+1,y-1,z)){return true;}else{return false;}
+					if( blockAbsent(x,y-1,z) & blockAbsent(x+1,y-1,z)){return true;}else{return false;}
 				}		
 				if(LayerShift[y-1]==3 & LayerShift[y]==1)
 				{
-					if( blockExist(x,y-1,z) &blockExist(x,y-1,z+1)){return true;}else{return false;}
+					if( blockAbsent(x,y-1,z) &blockAbsent(x,y-1,z+1)){return true;}else{return false;}
 				}		
 				if(LayerShift[y-1]==4 & LayerShift[y]==1)
 				{
-					if(blockExist(x,y-1,z) &blockExist(x,y-1,z+1) & blockExist(x+1,y-1,z) &  blockExist(x+1,y-1,z+1)){return true;}else{return false;}
+					if(blockAbsent(x,y-1,z) &blockAbsent(x,y-1,z+1) & blockAbsent(x+1,y-1,z) &  blockAbsent(x+1,y-1,z+1)){return true;}else{return false;}
 				}
 				
 				if(LayerShift[y-1]==1 & LayerShift[y]==2)
 				{
-					if(blockExist(x-1,y-1,z) & blockExist(x,y-1,z)){return true;}else{return false;}
+					if(blockAbsent(x-1,y-1,z) & blockAbsent(x,y-1,z)){return true;}else{return false;}
 				}
 				if(LayerShift[y-1]==3 & LayerShift[y]==2)
 				{
-					if( blockExist(x,y-1,z) & blockExist(x,y-1,z+1) & blockExist(x-1,y-1,z) &  blockExist(x-1,y-1,z+1)){return true;}else{return false;}
+					if( blockAbsent(x,y-1,z) & blockAbsent(x,y-1,z+1) & blockAbsent(x-1,y-1,z) &  blockAbsent(x-1,y-1,z+1)){return true;}else{return false;}
 				}
 				if(LayerShift[y-1]==4 & LayerShift[y]==2)
 				{
-					if(blockExist(x,y-1,z) &blockExist(x,y-1,z+1)){return true;}else{return false;}
+					if(blockAbsent(x,y-1,z) &blockAbsent(x,y-1,z+1)){return true;}else{return false;}
 				}
 				
 				if(LayerShift[y-1]==1 & LayerShift[y]==3)
 				{
-					if(blockExist(x,y-1,z) & blockExist(x,y-1,z-1)){return true;}else{return false;}
+					if(blockAbsent(x,y-1,z) & blockAbsent(x,y-1,z-1)){return true;}else{return false;}
 				}
 				if(LayerShift[y-1]==2 & LayerShift[y]==3)
 				{
-					if(blockExist(x,y-1,z) & blockExist(x+1,y-1,z) & blockExist(x,y-1,z-1) & blockExist(x+1,y-1,z-1)){return true;}else{return false;}
+					if(blockAbsent(x,y-1,z) & blockAbsent(x+1,y-1,z) & blockAbsent(x,y-1,z-1) & blockAbsent(x+1,y-1,z-1)){return true;}else{return false;}
 				}
 				if(LayerShift[y-1]==4 & LayerShift[y]==3)
 				{
-					if(blockExist(x,y-1,z) &	blockExist(x+1,y-1,z)){return true;}else{return false;}
+					if(blockAbsent(x,y-1,z) &	blockAbsent(x+1,y-1,z)){return true;}else{return false;}
 				}
 				
 				if(LayerShift[y-1]==1 & LayerShift[y]==4)
 				{
-					if(blockExist(x,y-1,z) & blockExist(x-1,y-1,z) &  blockExist(x,y-1,z-1) & blockExist(x-1,y-1,z-1)){return true;}else{return false;}
+					if(blockAbsent(x,y-1,z) & blockAbsent(x-1,y-1,z) &  blockAbsent(x,y-1,z-1) & blockAbsent(x-1,y-1,z-1)){return true;}else{return false;}
 				}
 				if(LayerShift[y-1]==2 & LayerShift[y]==4)
 				{
-					if( blockExist(x,y-1,z) &blockExist(x,y-1,z-1)){return true;}else{return false;}
+					if( blockAbsent(x,y-1,z) &blockAbsent(x,y-1,z-1)){return true;}else{return false;}
 				}
 				
 				if(LayerShift[y-1]==3 & LayerShift[y]==4)
 				{
-					if(  blockExist(x,y-1,z) &blockExist(x-1,y-1,z)){return true;}else{return false;}
+					if(  blockAbsent(x,y-1,z) &blockAbsent(x-1,y-1,z)){return true;}else{return false;}
 				}
 			}
 			//если блок заблокирован с обеих сторон, false
@@ -538,7 +538,7 @@ public class currentLevel
 	}
 	
 	//проверка доступности блока (true если блока нет)
-	public bool blockExist(int x,int y,int z)
+	public bool blockAbsent(int x,int y,int z)
 	{
 		bool rGet=true;
 		if(x<=LayerX[y]-1 & x>=0 & z>=0 & z<=LayerZ[y]-1)
@@ -576,7 +576,6 @@ public class currentLevel
 	{
 		//массив передаваемых блоков
 		GameObject[] levelBlocks = blocksOnLevel;
-		GameObject ch = Resources.Load<GameObject>("blocks/mark");
 		
 		int freePairCount=0;
 		
@@ -603,7 +602,7 @@ public class currentLevel
 				int z=int.Parse(posArr[3]);
 				
 				//block type id
-				int ext=int.Parse(posArr[6]);
+				int blockId=int.Parse(posArr[6]);
 				
 				int posNumber=int.Parse(posArr[7]);
 				
@@ -617,7 +616,7 @@ public class currentLevel
 						currentFree.x=x;
 						currentFree.y=y;
 						currentFree.z=z;
-						currentFree.id=ext;
+						currentFree.id=blockId;
 						currentFree.number=posNumber;
 						currentFree.block=block;
 						FreeBlocks.Add(currentFree) ;
@@ -640,7 +639,7 @@ public class currentLevel
 						currentFree.x=x;
 						currentFree.y=y;
 						currentFree.z=z;
-						currentFree.id=ext;
+						currentFree.id=blockId;
 						currentFree.number=posNumber;
 						currentFree.block=block;
 						FreeBlocks.Add(currentFree) ;
