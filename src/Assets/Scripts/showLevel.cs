@@ -165,7 +165,6 @@ public class showLevel {
 		blockSymbol[39] = (GameObject)Resources.Load("blocks/39", typeof(GameObject));
 
 		int blockCounter = 0;
-		int tempCounter=0; //debug
 		//start
 		bY=bY0point + shiftZ;
 		for (int i=0; i<LayerCount; i++) {
@@ -190,7 +189,6 @@ public class showLevel {
 					bX+=xSpace+xSize;
 				}
 				bZ-=zSpace+zSize;
-				tempCounter++;
 			}
 			bY+=ySpace+ySize;
 			shiftX = 0;
